@@ -1,0 +1,86 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace LegacyInvoicingApp.Controls
+{
+    /// <summary>
+    /// Interaction logic for FormattedBlock.xaml
+    /// </summary>
+    public partial class FormattedBlock : UserControl
+    {
+        /// <summary>
+        /// The displayed text comes from Binding, set up when Column changes, not from this
+        /// property.
+        /// </summary>
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(FormattedBlock));
+        public string Text { 
+            get => GetValue(TextProperty) as string;
+            set => SetValue(TextProperty, value);
+        }
+        /// <summary>
+        /// Setting Column rebuilds the binding with the column as ConverterParameter, since an
+        /// existing binding cannot be changed once in use. Relative source, path and converter are
+        /// copied from the current Binding, so that must already be set, from XAML, before Column
+        /// is assigned.
+        /// </summary>
+        public static readonly DependencyProperty ColumnProperty = 
+            DependencyProperty.Register(
+                                              "Column", 
+                                              typeof(DataGridTextColumn), 
+                                              typeof(FormattedBlock), 
+                                              new PropertyMetadata((d, e) =>
+                                              {
+                                                  var x = d as FormattedBlock;
+                                                  if (x != null)
+                                                  {
+                                                      x.Binding = new Binding() { 
+                                                          RelativeSource = x.Binding.RelativeSource, 
+                                                          Path = x.Binding.Path,
+                                                          Converter = x.Binding.Converter,
+                                                          ConverterParameter = e.NewValue,
+                                                      };
+                                                      x.TextBlock.SetBinding(TextBlock.TextProperty, x.Binding);
+                                                      // The header is upper-cased so the checks below are
+                                                      // plain contains tests. A missing column or header
+                                                      // gives null and falls into the final branch with
+                                                      // only left alignment.
+                                                      var columnTitle = (e.NewValue as DataGridTextColumn)?.Header?.ToString()?.ToUpperInvariant();
+                                                      // Amount columns align right, give the first grid
+                                                      // column auto width and give the second a minimum of
+                                                      // 60, so figures line up at the right edge.
+                                                      if (columnTitle?.ContainsIgnoreCase("Amount") == true)
+                                                      {
+                                                          x.TextBlock.TextAlignment = TextAlignment.Right;
+                                                          x.Grid.ColumnDefinitions[0].Width = GridLength.Auto;
+                                                          x.Grid.ColumnDefinitions[1].MinWidth = 60;
+                                                      }
+                                                      else if (columnTitle?.Contains("CUSTOMER") != true &&
+                                                          columnTitle?.Contains("CONTACT") != true &&
+                                                          columnTitle?.Contains("ACCOUNT") != true &&
+                                                          columnTitle?.Contains("EMAIL") != true &&
+                                                          columnTitle?.Contains("NAME") != true)
+                                                      {
+                                                          x.TextBlock.TextAlignment = TextAlignment.Left;
+                                                          x.Grid.ColumnDefinitions[1].Width = new GridLength(1, GridUnitType.Star);
+                                                      }
+                                                      else
+                                                      {
+                                                          x.TextBlock.TextAlignment = TextAlignment.Left;
+                                                      }
+                                                  }
+                                              })
+                                               );
+
+        public DataGridTextColumn Column
+        {
+            get { return GetValue(ColumnProperty) as DataGridTextColumn; }
+            set { SetValue(ColumnProperty, value); }
+        }
+
+        public FormattedBlock()
+        {
+            InitializeComponent();
+        }
+    }
+}

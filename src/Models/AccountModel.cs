@@ -10,11 +10,10 @@ namespace LegacyInvoicingApp.Models
     public class AccountModel : BaseModel
     {
         /// <summary>
-        /// Serialized as AccountId. Only the getter is overridden, so setting Id still goes through
-        /// BaseModel's setter.
+        /// Serialized as AccountId. Both accessors go through BaseModel's, so Json.NET can set it.
         /// </summary>
         [JsonProperty("AccountId")]
-        public override int Id { get => base.Id; }
+        public override int Id { get => base.Id; set => base.Id = value; }
 
         [DisplayName("Account Name")]
         public string AccountName { get; set; }

@@ -12,7 +12,7 @@ namespace LegacyInvoicingApp.Models
         #region [ Properties ]
 
         [JsonProperty("InvoiceId")]
-        public override int Id { get => base.Id; }
+        public override int Id { get => base.Id; set => base.Id = value; }
 
         public DateTime Date { get; set; }
 

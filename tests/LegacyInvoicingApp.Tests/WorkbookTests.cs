@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using LegacyInvoicingApp.Framework;
+using LegacyInvoicingApp.Models;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace LegacyInvoicingApp.Tests
+{
+    public class WorkbookTests
+    {
+        [Fact]
+        public void BundledWorkbookOpensWithTheSheetsAndValuesTheTablesNeed()
+        {
+            using var book = BundledBook.Open();
+
+            Assert.Equal(new[] { "Accounts", "Invoices", "Cases", "Records" }, book.Sheets.Select(s => s.Name));
+            Assert.All(book.Sheets, s => Assert.True(s.Rows.Count >= 4));
+
+            var invoices = book["Invoices"];
+            Assert.Equal(new[] { "InvoiceId", "Date", "AccountName", "ContactEmail", "Amount", "Status" },
+                invoices.Rows.First().Select(c => c.Value));
+            Assert.Equal("Northwind Traders", invoices["C2"].Value);
+            Assert.Equal("1/8/2024", invoices["B2"].Value);
+            Assert.Equal(1250.00m, invoices["E2"].Value);
+            Assert.Contains("\n", (string)book["Cases"]["F2"].Value);
+        }
+
+        [Fact]
+        public void WrittenValuesAndAddedRowSurviveSaveAndReopen()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Invoices-and-Accounts.xlsx");
+            try
+            {
+                using (var book = BundledBook.Open(path))
+                {
+                    var sheet = book["Invoices"];
+                    sheet["B2"].Value = new DateTime(2025, 3, 5);
+                    sheet["E2"].Value = 12.5m;
+                    sheet["C2"].Value = "Changed Name";
+
+                    XlRow added = sheet.AddRow();
+                    Assert.Equal(new[] { "A7", "B7", "C7", "D7", "E7", "F7" }, added.Select(c => c.Address));
+                    added.Cells.First().Value = "1006";
+                    book.Save();
+                }
+
+                using (var reopened = BundledBook.OpenFile(path))
+                {
+                    var sheet = reopened["Invoices"];
+                    Assert.Equal("3/5/2025", sheet["B2"].Value);
+                    Assert.Equal(12.5m, decimal.Parse((string)sheet["E2"].Value, System.Globalization.CultureInfo.InvariantCulture));
+                    Assert.Equal("Changed Name", sheet["C2"].Value);
+                    Assert.Equal(7, sheet.Rows.Last().RowIndex);
+                    Assert.Equal("1006", sheet["A7"].Value);
+                }
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(path), true);
+            }
+        }
+
+        [Fact]
+        public void AccountAndInvoiceRowsLoadTheirIds()
+        {
+            using var book = BundledBook.Open();
+
+            var account = (AccountModel)FirstDataRow(book["Accounts"], typeof(AccountModel));
+            Assert.Equal(1001, account.Id);
+            Assert.Equal("Northwind Traders", account.AccountName);
+
+            var invoice = (InvoiceModel)FirstDataRow(book["Invoices"], typeof(InvoiceModel));
+            Assert.Equal(1001, invoice.Id);
+            Assert.Equal(new DateTime(2024, 1, 8), invoice.Date);
+            Assert.Equal(1250.00m, invoice.Amount);
+            Assert.Equal(InvoiceStatus.Paid, invoice.Status);
+        }
+
+        /// <summary>
+        /// Keys the first data row by its header text, as TableModel does, and lets Json.NET build the row.
+        /// </summary>
+        private static object FirstDataRow(XlSheet sheet, Type rowType)
+        {
+            var obj = new JObject();
+            foreach (var header in sheet.Rows.First())
+            {
+                obj.Add(header.Value.ToString(), JToken.FromObject(sheet.Rows.ElementAt(1).Single(c => c.Col == header.Col).Value));
+            }
+            return JsonConvert.DeserializeObject(obj.ToString(), rowType);
+        }
+    }
+}

@@ -38,9 +38,10 @@ namespace LegacyInvoicingApp.Models
 
                 if (!hasNull && !Children.Any())
                 {
-                    Children.Add(new FolderModel(name: name + ": FB60"));
-                    Children.Add(new FolderModel(name: name + ": F-41"));
-                    Children.Add(new FolderModel(name: name + ": FB10"));
+                    // Null children make the placeholders leaves, with no placeholders of their own.
+                    Children.Add(new FolderModel(name: name + ": FB60", children: null));
+                    Children.Add(new FolderModel(name: name + ": F-41", children: null));
+                    Children.Add(new FolderModel(name: name + ": FB10", children: null));
                 }
             }
         }

@@ -55,8 +55,8 @@ namespace LegacyInvoicingApp
                         ad.DataContext = Model;
                         ad.Loaded += (a, c) =>
                         {
-                            x -= ad.Width / 2;
-                            y -= ad.Height / 2;
+                            x -= ad.ActualWidth / 2;
+                            y -= ad.ActualHeight / 2;
 
                             ad.Left = x;
                             ad.Top = y;

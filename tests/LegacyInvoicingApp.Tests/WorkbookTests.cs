@@ -3,8 +3,6 @@ using System.IO;
 using System.Linq;
 using LegacyInvoicingApp.Framework;
 using LegacyInvoicingApp.Models;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace LegacyInvoicingApp.Tests
@@ -68,28 +66,17 @@ namespace LegacyInvoicingApp.Tests
         {
             using var book = BundledBook.Open();
 
-            var account = (AccountModel)FirstDataRow(book["Accounts"], typeof(AccountModel));
+            var accounts = book["Accounts"];
+            var account = (AccountModel)BundledBook.BuildRow(accounts, typeof(AccountModel), accounts.Rows.ElementAt(1));
             Assert.Equal(1001, account.Id);
             Assert.Equal("Northwind Traders", account.AccountName);
 
-            var invoice = (InvoiceModel)FirstDataRow(book["Invoices"], typeof(InvoiceModel));
+            var invoices = book["Invoices"];
+            var invoice = (InvoiceModel)BundledBook.BuildRow(invoices, typeof(InvoiceModel), invoices.Rows.ElementAt(1));
             Assert.Equal(1001, invoice.Id);
             Assert.Equal(new DateTime(2024, 1, 8), invoice.Date);
             Assert.Equal(1250.00m, invoice.Amount);
             Assert.Equal(InvoiceStatus.Paid, invoice.Status);
-        }
-
-        /// <summary>
-        /// Keys the first data row by its header text, as TableModel does, and lets Json.NET build the row.
-        /// </summary>
-        private static object FirstDataRow(XlSheet sheet, Type rowType)
-        {
-            var obj = new JObject();
-            foreach (var header in sheet.Rows.First())
-            {
-                obj.Add(header.Value.ToString(), JToken.FromObject(sheet.Rows.ElementAt(1).Single(c => c.Col == header.Col).Value));
-            }
-            return JsonConvert.DeserializeObject(obj.ToString(), rowType);
         }
     }
 }

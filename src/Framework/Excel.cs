@@ -4,6 +4,7 @@ using DocumentFormat.OpenXml.Spreadsheet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -100,6 +101,12 @@ namespace LegacyInvoicingApp.Framework
           // no date style.
           c.CellValue = new CellValue(val.ToShortUsDate());
         }
+        else if (value is decimal || value is int)
+        {
+          // Numbers are stored as numbers in invariant form, so formulas and the reader see them.
+          c.DataType = CellValues.Number;
+          c.CellValue = new CellValue(Convert.ToDecimal(value));
+        }
         else
         {
           c.DataType = CellValues.String;
@@ -139,7 +146,7 @@ namespace LegacyInvoicingApp.Framework
               || fmtCode.Contains("0.0") || fmtCode.Contains("##")) || fmtCode.Contains("00"))
             {
               decimal dnum;
-              if (decimal.TryParse(value, out dnum))
+              if (decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out dnum))
               {
                 return dnum;
               }
@@ -150,7 +157,7 @@ namespace LegacyInvoicingApp.Framework
             {
               //must be date...
               double seriesDate;
-              if (double.TryParse(value, out seriesDate))
+              if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seriesDate))
               {
                 // Serial days count from 30 Dec 1899, so 45000 becomes 03/15/2023 and 0.5 adds
                 // twelve hours.
@@ -235,15 +242,14 @@ namespace LegacyInvoicingApp.Framework
         if (_rows == null)
           _rows = RawPart.Worksheet.Descendants<Row>()
             .Select(r => new XlRow(this, r)).ToList();
-        // Rows without value-bearing cells are removed from both the cache and the worksheet XML
-        // on every read of Rows, so reading Rows can change the document.
+        // Rows without value-bearing cells are removed from the cache on every read of Rows; the
+        // worksheet XML keeps them, with their formatting.
         for (int i = _rows.Count - 1; i >= 0; i--)
         {
           XlRow rr = _rows.ElementAt(i);
           if (!rr.Cells.Any())
           {
             _rows.Remove(rr);
-            rr.RawRow.Remove();
           }
         }
         return _rows;
@@ -252,9 +258,9 @@ namespace LegacyInvoicingApp.Framework
 
     public XlRow AddRow()
     {
-      // The last row is the template for the new one; on an empty sheet a bare Row is used, and it
-      // has no parent to append to.
-      Row model = Rows?.LastOrDefault()?.RawRow ?? new Row();
+      // The last row is the template for the new one; on an empty sheet a bare Row before row 1 is
+      // used, and the new row goes first in the sheet data.
+      Row model = Rows?.LastOrDefault()?.RawRow ?? new Row() { RowIndex = 0 };
       Row newRow = (Row)model.CloneNode(true);
       // The new row takes the next index after the last row, and every cell reference is moved to
       // that row.
@@ -277,7 +283,11 @@ namespace LegacyInvoicingApp.Framework
         c.DataType = CellValues.String;
         c.CellValue = new CellValue(string.Empty);
       }
-      model.Parent.AppendChild(newRow);
+      // A blank row already at the new index is replaced, and the new row goes right after its
+      // template, so row indexes stay unique and in order.
+      SheetData sheetData = RawPart.Worksheet.GetFirstChild<SheetData>();
+      sheetData.Elements<Row>().Where(r => r.RowIndex?.Value == newRow.RowIndex.Value).ToList().ForEach(r => r.Remove());
+      sheetData.InsertAfter(newRow, model.Parent == null ? null : model);
       XlRow result = new XlRow(this, newRow);
       // The new row is added to the cache directly, since Rows is only built once.
       Rows.Add(result);
@@ -368,10 +378,9 @@ namespace LegacyInvoicingApp.Framework
     public CellValues DataType => RawCell?.DataType?.Value ?? CellValues.String;
     public object Value
     {
-      // The value is read once and cached; a later set writes to the cell but this cached value is
-      // not refreshed.
+      // The value is read once and cached; a set writes to the cell and drops the cached value.
       get { return _value ?? (_value = ((IXlCellValueProvider)Parent?.Parent?.Parent)?.GetCellValue(this)); }
-      set { ((IXlCellValueProvider)Parent?.Parent?.Parent)?.SetCellValue(this, value); }
+      set { ((IXlCellValueProvider)Parent?.Parent?.Parent)?.SetCellValue(this, value); _value = null; }
     }
   }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using DocumentFormat.OpenXml.Spreadsheet;
 using LegacyInvoicingApp.Framework;
 using LegacyInvoicingApp.Models;
 using Xunit;
@@ -23,6 +25,16 @@ namespace LegacyInvoicingApp.Tests
             Assert.Equal("Northwind Traders", invoices["C2"].Value);
             Assert.Equal("1/8/2024", invoices["B2"].Value);
             Assert.Equal(1250.00m, invoices["E2"].Value);
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(480.50m, invoices["E3"].Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Contains("\n", (string)book["Cases"]["F2"].Value);
         }
 
@@ -30,11 +42,16 @@ namespace LegacyInvoicingApp.Tests
         public void WrittenValuesAndAddedRowSurviveSaveAndReopen()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Invoices-and-Accounts.xlsx");
+            var culture = CultureInfo.CurrentCulture;
             try
             {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
                 using (var book = BundledBook.Open(path))
                 {
                     var sheet = book["Invoices"];
+                    var sheetData = sheet.RawPart.Worksheet.GetFirstChild<SheetData>();
+                    sheetData.AppendChild(new Row(new Cell { CellReference = "E7", StyleIndex = 2 }) { RowIndex = 7 });
+                    sheetData.AppendChild(new Row(new Cell { CellReference = "E8", StyleIndex = 2 }) { RowIndex = 8 });
                     sheet["B2"].Value = new DateTime(2025, 3, 5);
                     sheet["E2"].Value = 12.5m;
                     sheet["C2"].Value = "Changed Name";
@@ -42,6 +59,12 @@ namespace LegacyInvoicingApp.Tests
                     XlRow added = sheet.AddRow();
                     Assert.Equal(new[] { "A7", "B7", "C7", "D7", "E7", "F7" }, added.Select(c => c.Address));
                     added.Cells.First().Value = "1006";
+                    Assert.Equal(new uint[] { 1, 2, 3, 4, 5, 6, 7, 8 }, sheetData.Elements<Row>().Select(r => r.RowIndex.Value));
+
+                    var cases = book["Cases"].RawPart.Worksheet.GetFirstChild<SheetData>();
+                    cases.RemoveAllChildren();
+                    book["Cases"].AddRow();
+                    Assert.Equal(1u, cases.Elements<Row>().Single().RowIndex.Value);
                     book.Save();
                 }
 
@@ -49,14 +72,17 @@ namespace LegacyInvoicingApp.Tests
                 {
                     var sheet = reopened["Invoices"];
                     Assert.Equal("3/5/2025", sheet["B2"].Value);
-                    Assert.Equal(12.5m, decimal.Parse((string)sheet["E2"].Value, System.Globalization.CultureInfo.InvariantCulture));
+                    Assert.Equal("12.5", sheet["E2"].Value);
+                    Assert.Equal(CellValues.Number, sheet["E2"].DataType);
                     Assert.Equal("Changed Name", sheet["C2"].Value);
                     Assert.Equal(7, sheet.Rows.Last().RowIndex);
                     Assert.Equal("1006", sheet["A7"].Value);
+                    Assert.Equal(2u, sheet.RawPart.Worksheet.Descendants<Row>().Last().GetFirstChild<Cell>().StyleIndex.Value);
                 }
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 Directory.Delete(Path.GetDirectoryName(path), true);
             }
         }

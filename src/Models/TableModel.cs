@@ -239,16 +239,19 @@ namespace LegacyInvoicingApp.Models
 
                     if (prop == default(PropertyInfo))
                     {
-                        // A header with no exact property match but containing "ID" maps to the
-                        // first property whose name contains "ID", mirroring the "Id" binding used
-                        // when columns are built.
-                        if (headerName.ToUpperInvariant().Contains("ID"))
+                        // A header with no exact property match but with the word "Id" maps to the
+                        // Id property, mirroring the "Id" binding used when columns are built.
+                        if (GetHeaderName(headerName).Split(' ').Any(w => Strings.EqualsIgnoreCase(w, "Id")))
                         {
-                            prop = props.Where(p => p.Name.ToUpperInvariant().Contains("ID")).First();
+                            prop = props.Where(p => p.Name == "Id").First();
                         }
                     }
 
-                    cell.Value = prop.GetValue(record);
+                    // A cell whose header names no property keeps its value.
+                    if (prop != null)
+                    {
+                        cell.Value = prop.GetValue(record);
+                    }
                 }
 
                 rowIndex += 1;
@@ -382,9 +385,9 @@ namespace LegacyInvoicingApp.Models
                     // Spaces are removed so a header such as "Due Date" binds to the property
                     // DueDate.
                     var bindingPropertyName = headerCell.Value.ToString().Replace(" ", string.Empty);
-                    // Any header that contains "id" in any case binds to Id, so several such
-                    // headers would all show the same value.
-                    if (Strings.ContainsIgnoreCase(bindingPropertyName, "Id"))
+                    // Any header with the word "Id" in any case, e.g. "AccountId", binds to Id, so
+                    // several such headers would all show the same value.
+                    if (headerText.Split(' ').Any(w => Strings.EqualsIgnoreCase(w, "Id")))
                     {
                         bindingPropertyName = "Id";
                         dataGridColumn.Header = "ID";

@@ -37,6 +37,7 @@ namespace LegacyInvoicingApp.Tests
             {
                 using (var book = BundledBook.Open(path))
                 {
+                    book["Accounts"]["C1"].Value = "Provider Contact";
                     var table = BundledBook.BuildTable(book, "Accounts", typeof(AccountModel));
                     ((AccountModel)table.Rows[0]).AccountName = "Northwind Traders Ltd";
                     table.AddNewRow();
@@ -54,6 +55,7 @@ namespace LegacyInvoicingApp.Tests
                 {
                     var sheet = reopened["Accounts"];
                     Assert.Equal("Northwind Traders Ltd", sheet["B2"].Value);
+                    Assert.Equal("Anna Berg", sheet["C2"].Value);
                     Assert.Equal("1005", sheet["A6"].Value);
                     Assert.Equal("Fabrikam", sheet["B6"].Value);
                     Assert.Equal("billing@fabrikam.example", sheet["D6"].Value);

@@ -141,8 +141,8 @@ namespace LegacyInvoicingApp
         }
 
         /// <summary>
-        /// Runs on a pool thread. Scrolling is marshalled to the grid's dispatcher, but the
-        /// selection is set from the pool thread.
+        /// Runs on a pool thread. Scrolling and the selection are marshalled to the grid's
+        /// dispatcher, where the model's rows and selection change.
         /// </summary>
         private void ScrollToBottom(bool selectItem) => Task.Run(() =>
         {
@@ -152,15 +152,15 @@ namespace LegacyInvoicingApp
                 {
                     scrollViewer.ScrollToEnd();
                 }
-            });
 
-            if (selectItem && Model?.SelectedTable?.Rows?.Any() == true)
-            {
-                // Setting -1 first makes the final assignment a real change even when the last row
-                // was already selected.
-                Model.SelectedItemIndex = -1;
-                Model.SelectedItemIndex = Model.SelectedTable.Rows.Count - 1;
-            }
+                if (selectItem && Model?.SelectedTable?.Rows?.Any() == true)
+                {
+                    // Setting -1 first makes the final assignment a real change even when the last
+                    // row was already selected.
+                    Model.SelectedItemIndex = -1;
+                    Model.SelectedItemIndex = Model.SelectedTable.Rows.Count - 1;
+                }
+            });
         });
 
         /// <summary>

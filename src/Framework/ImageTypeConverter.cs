@@ -16,7 +16,7 @@ namespace LegacyInvoicingApp.Framework
             {
                 if (type == ImageType.Folder)
                 {
-                    return new NewFileIcon();
+                    return new FolderIcon();
                 }
                 else if (type == ImageType.Table)
                 {

@@ -71,10 +71,12 @@ namespace LegacyInvoicingApp.Models
                     // highlight short.
                     sbms?.Cancel();
                     sbms = new CancellationTokenSource();
+                    // The token is taken here, so a later message's source is not read by this
+                    // message's reset.
+                    var ct = sbms.Token;
                     StatusBarFontWeight = FontWeight.FromOpenTypeWeight(600);
                     Task.Run(async () =>
                     {
-                        var ct = sbms.Token;
                         await Task.Delay(TimeSpan.FromSeconds(0.1));
                         if (!ct.IsCancellationRequested)
                         {

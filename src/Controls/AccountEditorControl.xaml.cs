@@ -44,8 +44,8 @@ namespace LegacyInvoicingApp.Controls
         /// </summary>
         public void SelectFirstRow()
         {
-            txtAccountName192.SelectAll();
-            txtAccountName192.Focus();
+            txtAccountName.SelectAll();
+            txtAccountName.Focus();
         }
 
         /// <summary>
@@ -56,19 +56,19 @@ namespace LegacyInvoicingApp.Controls
         {
             if (e.Key == Key.Return)
             {
-                if (txtAccountName192.IsFocused)
+                if (txtAccountName.IsFocused)
                 {
-                    txtPrimaryContact192.Focus();
+                    txtPrimaryContact.Focus();
                     e.Handled = true;
                 }
-                else if (txtPrimaryContact192.IsFocused)
+                else if (txtPrimaryContact.IsFocused)
                 {
-                    txtAccountContactEmail192.Focus();
+                    txtAccountContactEmail.Focus();
                     e.Handled = true;
                 }
-                else if (txtAccountContactEmail192.IsFocused)
+                else if (txtAccountContactEmail.IsFocused)
                 {
-                    txtAccountName192.Focus();
+                    txtAccountName.Focus();
                     e.Handled = true;
                 }
             }

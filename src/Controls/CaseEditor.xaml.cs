@@ -30,8 +30,8 @@ namespace LegacyInvoicingApp.Controls {
         }
 
         public void SelectFirstRow() {
-            this.txtName322.SelectAll();
-            this.txtName322.Focus();
+            this.txtName.SelectAll();
+            this.txtName.Focus();
         }
 
         /// <summary>
@@ -40,22 +40,22 @@ namespace LegacyInvoicingApp.Controls {
         /// </summary>
         protected override void OnPreviewKeyDown(KeyEventArgs e) {
             if (e.Key == Key.Return) {
-                if (txtName322.IsFocused) {
-                    txtAddress322.Focus();
+                if (txtName.IsFocused) {
+                    txtAddress.Focus();
                     // Marking the key handled stops the Return from also reaching the focused text
                     // box or a default button.
                     e.Handled = true;
                 }
-                else if (txtAddress322.IsFocused) {
-                    txtPhone322.Focus();
+                else if (txtAddress.IsFocused) {
+                    txtPhone.Focus();
                     e.Handled = true;
                 }
-                else if (txtPhone322.IsFocused) {
-                    txtEmail322.Focus();
+                else if (txtPhone.IsFocused) {
+                    txtEmail.Focus();
                     e.Handled = true;
                 }
-                else if (txtEmail322.IsFocused) {
-                    txtNotes322.Focus();
+                else if (txtEmail.IsFocused) {
+                    txtNotes.Focus();
                     e.Handled = true;
                 }
             }

@@ -47,27 +47,27 @@ namespace LegacyInvoicingApp.Controls
         {
             if (e.Key == Key.Return)
             {
-                if (txtDate103.IsFocused)
+                if (txtDate.IsFocused)
                 {
-                    txtAccount103.Focus();
+                    txtAccount.Focus();
                     e.Handled = true;
                 }
-                else if (txtAccount103.IsFocused)
+                else if (txtAccount.IsFocused)
                 {
-                    txtContactEmail103.Focus();
+                    txtContactEmail.Focus();
                 }
-                else if (txtContactEmail103.IsFocused)
+                else if (txtContactEmail.IsFocused)
                 {
-                    txtAmount103.Focus();
+                    txtAmount.Focus();
                 }
-                else if (txtAmount103.IsFocused)
+                else if (txtAmount.IsFocused)
                 {
-                    cmbStatusChooser103.Focus();
+                    cmbStatusChooser.Focus();
                     e.Handled = true;
                 }
-                else if (cmbStatusChooser103.IsFocused)
+                else if (cmbStatusChooser.IsFocused)
                 {
-                    txtDate103.Focus();
+                    txtDate.Focus();
                     e.Handled = true;
                 }
             }
@@ -80,8 +80,8 @@ namespace LegacyInvoicingApp.Controls
         /// </summary>
         public void SelectFirstRow()
         {
-            txtDate103.Focus();
-            txtDate103.SelectAll();
+            txtDate.Focus();
+            txtDate.SelectAll();
         }
     }
 }

@@ -44,8 +44,8 @@ namespace LegacyInvoicingApp.Controls
         /// </summary>
         public void SelectFirstRow()
         {
-            txtName208.SelectAll();
-            txtName208.Focus();
+            txtName.SelectAll();
+            txtName.Focus();
         }
 
         /// <summary>
@@ -56,19 +56,19 @@ namespace LegacyInvoicingApp.Controls
         {
             if (e.Key == Key.Return)
             {
-                if (txtName208.IsFocused)
+                if (txtName.IsFocused)
                 {
-                    txtDate208.Focus();
+                    txtDate.Focus();
                     e.Handled = true;
                 }
-                else if (txtDate208.IsFocused)
+                else if (txtDate.IsFocused)
                 {
-                    txtSymptom208.Focus();
+                    txtSymptom.Focus();
                     e.Handled = true;
                 }
-                else if (txtSymptom208.IsFocused)
+                else if (txtSymptom.IsFocused)
                 {
-                    txtNotes208.Focus();
+                    txtNotes.Focus();
                     e.Handled = true;
                 }
             }

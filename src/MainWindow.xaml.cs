@@ -25,35 +25,35 @@ namespace LegacyInvoicingApp
                 {
                     await InitializeControls();
 
-                    Model.CloseRequested += (d, h) => Close();
-                    Model.NewRowAdded += (i, o) =>
+                    Model.CloseRequested += (s, e) => Close();
+                    Model.NewRowAdded += (s, e) =>
                     {
                         ScrollToBottom(selectItem: true);
                         ObjectEditor.SelectFirstRow();
                     };
                     // Columns belong to the selected table, so they are rebuilt before scrolling
                     // to its last row.
-                    Model.PropertyChanged += (p, r) =>
+                    Model.PropertyChanged += (s, e) =>
                     {
-                        if (r.PropertyName == nameof(Model.SelectedTableIndex))
+                        if (e.PropertyName == nameof(Model.SelectedTableIndex))
                         {
                             BindColumns();
                             ScrollToBottom(selectItem: true);
                         }
                     };
-                    Model.NotImplemented += (@as, by) => MessageBox.Show("This command is not available within the context of the current operation.  For more information please refer to the relevant demo scenario's guide and documentation.", "Operation Not Available", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    Model.NotImplemented += (s, e) => MessageBox.Show("This command is not available within the context of the current operation.  For more information please refer to the relevant demo scenario's guide and documentation.", "Operation Not Available", MessageBoxButton.OK, MessageBoxImage.Hand);
                     // The dialog's centre is placed at the window's horizontal middle, one third
                     // of the way down. For a window at 100,100 sized 1000x600 and a 200x100
                     // dialog, this gives 500,250. The dialog's size is read in Loaded, after
                     // layout.
-                    Model.InfoRequested += (@do, @if) =>
+                    Model.InfoRequested += (s, e) =>
                     {
                         double x = Left + Width / 2;
                         double y = Top + Height / 3;
 
                         AboutDialog ad = new AboutDialog();
                         ad.DataContext = Model;
-                        ad.Loaded += (a, c) =>
+                        ad.Loaded += (s, e) =>
                         {
                             x -= ad.ActualWidth / 2;
                             y -= ad.ActualHeight / 2;

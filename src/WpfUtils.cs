@@ -77,9 +77,9 @@ namespace LegacyInvoicingApp
                 {
                     DependencyObject child = VisualTreeHelper.GetChild(reference, i);
 
-                    if (child is T children)
+                    if (child is T match)
                     {
-                        yield return children;
+                        yield return match;
                     }
 
                     queue.Enqueue(child);

@@ -31,16 +31,16 @@ namespace LegacyInvoicingApp.Controls
                                               typeof(FormattedBlock), 
                                               new PropertyMetadata((d, e) =>
                                               {
-                                                  var x = d as FormattedBlock;
-                                                  if (x != null)
+                                                  var block = d as FormattedBlock;
+                                                  if (block != null)
                                                   {
-                                                      x.Binding = new Binding() { 
-                                                          RelativeSource = x.Binding.RelativeSource, 
-                                                          Path = x.Binding.Path,
-                                                          Converter = x.Binding.Converter,
+                                                      block.Binding = new Binding() { 
+                                                          RelativeSource = block.Binding.RelativeSource, 
+                                                          Path = block.Binding.Path,
+                                                          Converter = block.Binding.Converter,
                                                           ConverterParameter = e.NewValue,
                                                       };
-                                                      x.TextBlock.SetBinding(TextBlock.TextProperty, x.Binding);
+                                                      block.TextBlock.SetBinding(TextBlock.TextProperty, block.Binding);
                                                       // The header is upper-cased so the checks below are
                                                       // plain contains tests. A missing column or header
                                                       // gives null and falls into the final branch with
@@ -51,9 +51,9 @@ namespace LegacyInvoicingApp.Controls
                                                       // 60, so figures line up at the right edge.
                                                       if (columnTitle?.ContainsIgnoreCase("Amount") == true)
                                                       {
-                                                          x.TextBlock.TextAlignment = TextAlignment.Right;
-                                                          x.Grid.ColumnDefinitions[0].Width = GridLength.Auto;
-                                                          x.Grid.ColumnDefinitions[1].MinWidth = 60;
+                                                          block.TextBlock.TextAlignment = TextAlignment.Right;
+                                                          block.Grid.ColumnDefinitions[0].Width = GridLength.Auto;
+                                                          block.Grid.ColumnDefinitions[1].MinWidth = 60;
                                                       }
                                                       else if (columnTitle?.Contains("CUSTOMER") != true &&
                                                           columnTitle?.Contains("CONTACT") != true &&
@@ -61,12 +61,12 @@ namespace LegacyInvoicingApp.Controls
                                                           columnTitle?.Contains("EMAIL") != true &&
                                                           columnTitle?.Contains("NAME") != true)
                                                       {
-                                                          x.TextBlock.TextAlignment = TextAlignment.Left;
-                                                          x.Grid.ColumnDefinitions[1].Width = new GridLength(1, GridUnitType.Star);
+                                                          block.TextBlock.TextAlignment = TextAlignment.Left;
+                                                          block.Grid.ColumnDefinitions[1].Width = new GridLength(1, GridUnitType.Star);
                                                       }
                                                       else
                                                       {
-                                                          x.TextBlock.TextAlignment = TextAlignment.Left;
+                                                          block.TextBlock.TextAlignment = TextAlignment.Left;
                                                       }
                                                   }
                                               })

@@ -246,10 +246,10 @@ namespace LegacyInvoicingApp.Framework
         // worksheet XML keeps them, with their formatting.
         for (int i = _rows.Count - 1; i >= 0; i--)
         {
-          XlRow rr = _rows.ElementAt(i);
-          if (!rr.Cells.Any())
+          XlRow row = _rows.ElementAt(i);
+          if (!row.Cells.Any())
           {
-            _rows.Remove(rr);
+            _rows.Remove(row);
           }
         }
         return _rows;

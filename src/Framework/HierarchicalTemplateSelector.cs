@@ -14,8 +14,7 @@ namespace LegacyInvoicingApp.Framework
             {
                 // Throws if no resource named "TreeViewTemplate" is in scope, and the cast fails
                 // if it is not a HierarchicalDataTemplate.
-                var checkboxTemplate = (HierarchicalDataTemplate)treeViewItem.FindResource("TreeViewTemplate");
-                return checkboxTemplate;
+                return (HierarchicalDataTemplate)treeViewItem.FindResource("TreeViewTemplate");
             }
             return base.SelectTemplate(item, container);
         }

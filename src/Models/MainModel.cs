@@ -40,7 +40,7 @@ namespace LegacyInvoicingApp.Models
         /// <summary>
         /// Lets a newer status message cancel the pending font-weight reset of the previous one.
         /// </summary>
-        CancellationTokenSource sbms;
+        CancellationTokenSource statusResetSource;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -69,11 +69,11 @@ namespace LegacyInvoicingApp.Models
                     // The new message shows at weight 600 for 0.1 s, then drops back to 400.
                     // Cancelling the old source keeps an earlier reset from cutting a newer
                     // highlight short.
-                    sbms?.Cancel();
-                    sbms = new CancellationTokenSource();
+                    statusResetSource?.Cancel();
+                    statusResetSource = new CancellationTokenSource();
                     // The token is taken here, so a later message's source is not read by this
                     // message's reset.
-                    var ct = sbms.Token;
+                    var ct = statusResetSource.Token;
                     StatusBarFontWeight = FontWeight.FromOpenTypeWeight(600);
                     Task.Run(async () =>
                     {

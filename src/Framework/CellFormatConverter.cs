@@ -21,9 +21,8 @@ namespace LegacyInvoicingApp.Framework
                 }
                 if (parameter is DataGridTextColumn column)
                 {
-                    string str;
                     // Only non-blank strings are reformatted; other values are returned as given.
-                    if (((str = value as string) != null) && !string.IsNullOrWhiteSpace(str))
+                    if (value is string str && !string.IsNullOrWhiteSpace(str))
                     {
                         // Header text picks the rule, so renaming a column changes how its cells
                         // are shown.

@@ -93,9 +93,8 @@ namespace LegacyInvoicingApp.Framework
         StringValue cellReference = c.CellReference;
         c.ClearAllAttributes();
         c.CellReference = cellReference;
-        if (value is DateTime)
+        if (value is DateTime val)
         {
-          DateTime val = (DateTime)value;
           c.DataType = CellValues.String;
           // Dates are written as text in short US form, not as serial numbers, so the cell keeps
           // no date style.
@@ -161,8 +160,7 @@ namespace LegacyInvoicingApp.Framework
               {
                 // Serial days count from 30 Dec 1899, so 45000 becomes 03/15/2023 and 0.5 adds
                 // twelve hours.
-                string result = (new DateTime(1899, 12, 30) + TimeSpan.FromDays(seriesDate)).ToShortUsDate();
-                return result;
+                return (new DateTime(1899, 12, 30) + TimeSpan.FromDays(seriesDate)).ToShortUsDate();
               }
             }
           }
@@ -197,7 +195,6 @@ namespace LegacyInvoicingApp.Framework
 
       // Clearing the cached sheets also drops the rows and cells that point into the disposed
       // document.
-      RawDoc = null;
       _sheets = null;
     }
 

@@ -49,9 +49,9 @@ namespace LegacyInvoicingApp.Models
             }
             if (typeof(T) == typeof(float) || typeof(T) == typeof(float?))
             {
-                if (float.TryParse(value, out var result2))
+                if (float.TryParse(value, out var result))
                 {
-                    return (T)(object)result2;
+                    return (T)(object)result;
                 }
                 if (typeof(T) == typeof(float?))
                 {
@@ -60,9 +60,9 @@ namespace LegacyInvoicingApp.Models
             }
             if (typeof(T) == typeof(double) || typeof(T) == typeof(double?))
             {
-                if (double.TryParse(value, out var result3))
+                if (double.TryParse(value, out var result))
                 {
-                    return (T)(object)result3;
+                    return (T)(object)result;
                 }
                 if (typeof(T) == typeof(double?))
                 {
@@ -71,9 +71,9 @@ namespace LegacyInvoicingApp.Models
             }
             if (typeof(T) == typeof(decimal) || typeof(T) == typeof(decimal?))
             {
-                if (decimal.TryParse(value, out var result4))
+                if (decimal.TryParse(value, out var result))
                 {
-                    return (T)(object)result4;
+                    return (T)(object)result;
                 }
                 if (typeof(T) == typeof(decimal?))
                 {
@@ -82,9 +82,9 @@ namespace LegacyInvoicingApp.Models
             }
             if (typeof(T) == typeof(DateTime) || typeof(T) == typeof(DateTime?))
             {
-                if (DateTime.TryParse(value, out var result5))
+                if (DateTime.TryParse(value, out var result))
                 {
-                    return (T)(object)result5;
+                    return (T)(object)result;
                 }
                 if (typeof(T) == typeof(DateTime?))
                 {

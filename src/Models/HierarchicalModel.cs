@@ -28,15 +28,13 @@ namespace LegacyInvoicingApp.Models
         /// </summary>
         protected void RaisePropertyChanged(params string[] propertyNames)
         {
-            System.Threading.CancellationToken c = System.Threading.CancellationToken.None;
-
             Task.Run(() =>
             {
                 foreach (string p in propertyNames)
                 {
                     PropertyChanged?.Invoke(sender: this, e: new PropertyChangedEventArgs(p));
                 }
-            }, c).ConfigureAwait(false);
+            }).ConfigureAwait(false);
         }
 
         /// <summary>

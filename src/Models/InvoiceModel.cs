@@ -37,7 +37,7 @@ namespace LegacyInvoicingApp.Models
                 // Matches on Id, on a case-insensitive name or on a case-insensitive contact
                 // email. The Id match sorts first, and the result is null when nothing matches.
                 var result = AllAccounts
-                    .Where(a => !(a.Id != FkAccount && !Strings.EqualsIgnoreCase(a.AccountName, AccountName)) ||
+                    .Where(a => a.Id == FkAccount || Strings.EqualsIgnoreCase(a.AccountName, AccountName) ||
                                 Strings.EqualsIgnoreCase(a.ContactEmail, ContactEmail))
                     .OrderByDescending(a => a.Id == FkAccount)
                     .FirstOrDefault();

@@ -103,9 +103,9 @@ namespace LegacyInvoicingApp.Models
         /// </summary>
         private void OnTimerTick(object o)
         {
-            CurrentDate = $"{DateTime.Now.ToShortUsDate()}";
+            CurrentDate = DateTime.Now.ToShortUsDate();
             // For example, 14:05 shows as 2:05 PM under an English culture.
-            CurrentTime = $"{DateTime.Now.ToString("h:mm tt")}";
+            CurrentTime = DateTime.Now.ToString("h:mm tt");
         }
 
         private void InitializeStatusBar()
@@ -243,7 +243,7 @@ namespace LegacyInvoicingApp.Models
                     {
                         if (e.PropertyName.EqualsIgnoreCase("SelectedIndex") || e.PropertyName.EqualsIgnoreCase("SelectedObject"))
                         {
-                            RaisePropertyChanged($@"{nameof(SelectedItemIndex)}");
+                            RaisePropertyChanged(nameof(SelectedItemIndex));
                         }
                     };
                 }

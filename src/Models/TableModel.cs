@@ -148,8 +148,7 @@ namespace LegacyInvoicingApp.Models
                 {
                     // Rows are compared by their JSON text in order, so a reordered, added or
                     // removed row, or any changed serialized property, counts as unsaved.
-                    bool res = this._rows.Select(x => JsonConvert.SerializeObject(x)).SequenceEqual(this.orgRows.Select(x => JsonConvert.SerializeObject(x)));
-                    return res;
+                    return this._rows.Select(x => JsonConvert.SerializeObject(x)).SequenceEqual(this.orgRows.Select(x => JsonConvert.SerializeObject(x)));
                 }
             }
 

@@ -49,7 +49,7 @@ namespace LegacyInvoicingApp.Controls
                                                       // Amount columns align right, give the first grid
                                                       // column auto width and give the second a minimum of
                                                       // 60, so figures line up at the right edge.
-                                                      if (columnTitle?.ContainsIgnoreCase("Amount") == true)
+                                                      if (columnTitle?.ContainsIgnoreCase(Strings.InvoiceAmountColumnName) == true)
                                                       {
                                                           block.TextBlock.TextAlignment = TextAlignment.Right;
                                                           block.Grid.ColumnDefinitions[0].Width = GridLength.Auto;

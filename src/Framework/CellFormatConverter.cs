@@ -27,7 +27,7 @@ namespace LegacyInvoicingApp.Framework
                         // Header text picks the rule, so renaming a column changes how its cells
                         // are shown.
                         string text = column?.Header?.ToString()?.ToUpperInvariant();
-                        if ((text != null) && text.ContainsIgnoreCase("Amount"))
+                        if ((text != null) && text.ContainsIgnoreCase(Strings.InvoiceAmountColumnName))
                         {
                             // try convert to decimal, then convert to clean string
                             if (decimal.TryParse(str, out decimal amount))

@@ -74,13 +74,13 @@ namespace LegacyInvoicingApp.Models
                     // The token is taken here, so a later message's source is not read by this
                     // message's reset.
                     var ct = statusResetSource.Token;
-                    StatusBarFontWeight = FontWeight.FromOpenTypeWeight(600);
+                    StatusBarFontWeight = FontWeights.SemiBold;
                     Task.Run(async () =>
                     {
                         await Task.Delay(TimeSpan.FromSeconds(0.1));
                         if (!ct.IsCancellationRequested)
                         {
-                            StatusBarFontWeight = FontWeight.FromOpenTypeWeight(400);
+                            StatusBarFontWeight = FontWeights.Normal;
                         }
                     }).ConfigureAwait(false);
                 }
@@ -90,7 +90,7 @@ namespace LegacyInvoicingApp.Models
         /// <summary>
         /// 400 is normal weight; the StatusBarMessage setter raises it to 600 briefly.
         /// </summary>
-        public FontWeight StatusBarFontWeight { get; set; } = FontWeight.FromOpenTypeWeight(400);
+        public FontWeight StatusBarFontWeight { get; set; } = FontWeights.Normal;
 
         public string CurrentDate { get; set; }
 
@@ -213,19 +213,19 @@ namespace LegacyInvoicingApp.Models
                 {
                     // Sheet names are matched exactly and case-sensitively. Any other sheet
                     // becomes a table of BaseModel.
-                    if (sheet.Name == "Accounts")
+                    if (sheet.Name == Strings.AccountsTableName)
                     {
                         _tables.Add(new TableModel(sheet, typeof(AccountModel)));
                     }
-                    else if (sheet.Name == "Invoices")
+                    else if (sheet.Name == Strings.InvoicesTableName)
                     {
                         _tables.Add(new TableModel(sheet, typeof(InvoiceModel)));
                     }
-                    else if (sheet.Name == "Records")
+                    else if (sheet.Name == Strings.RecordsTableName)
                     {
                         _tables.Add(new TableModel(sheet, typeof(RecordModel)));
                     }
-                    else if (sheet.Name == "Cases")
+                    else if (sheet.Name == Strings.CasesTableName)
                     {
                         _tables.Add(new TableModel(sheet, typeof(CaseModel)));
                     }
@@ -241,7 +241,7 @@ namespace LegacyInvoicingApp.Models
                     // table is not the selected one.
                     tbl.PropertyChanged += (s, e) =>
                     {
-                        if (e.PropertyName.EqualsIgnoreCase("SelectedIndex") || e.PropertyName.EqualsIgnoreCase("SelectedObject"))
+                        if (e.PropertyName.EqualsIgnoreCase(nameof(TableModel.SelectedIndex)) || e.PropertyName.EqualsIgnoreCase(nameof(TableModel.SelectedObject)))
                         {
                             RaisePropertyChanged(nameof(SelectedItemIndex));
                         }
